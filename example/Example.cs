@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -70,7 +69,7 @@ public static class Example
     static T Set<T>(T target, params object[] namesAndValues)
     {
         for (int i = 0; i < namesAndValues.Length; i += 2)
-            typeof(T).GetField((string)namesAndValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, namesAndValues[i + 1]);
+            typeof(T).GetField((string)namesAndValues[i], UnityEngine.Object.all).SetValue(target, namesAndValues[i + 1]);
         return target;
     }
 
