@@ -210,9 +210,9 @@ public class GameManager : MonoBehaviour
         upgradeMenuAnimator.SetTrigger("UpgradeRegionOff");
         upgradeMenuButton.SetActive(true);
         // Clears the items added on open so reopening the menu doesn't duplicate them.
-        foreach (Transform VARIABLE in upgradeItemsContainer.transform)
+        foreach (Transform child in upgradeItemsContainer.transform)
         {
-            Destroy(VARIABLE.gameObject);
+            Destroy(child.gameObject);
         }
         
     }
